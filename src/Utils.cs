@@ -93,6 +93,7 @@ namespace RemoteAgentInstaller
                 Process p = new Process();
                 p.StartInfo.FileName = fileName;
                 p.StartInfo.Arguments = argument;
+                p.StartInfo.UseShellExecute = false;
                 p.StartInfo.RedirectStandardError = true;
                 p.StartInfo.RedirectStandardInput = true;
                 p.StartInfo.WorkingDirectory = Shared.CurrentWorkingDirectory;
