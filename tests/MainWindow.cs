@@ -1,7 +1,6 @@
 using System.Drawing;
 using log4net.Appender;
 using log4net.Core;
-using RemoteAgentInstaller;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
