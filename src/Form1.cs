@@ -5,6 +5,7 @@ namespace RemoteAgentInstaller
     public partial class Form1 : Form
     {
         private readonly BindingList<CsvData> machines = new BindingList<CsvData>();
+        private readonly Dictionary<Icon, Bitmap> statusBitmaps = new Dictionary<Icon, Bitmap>();
 
         public Form1()
         {
@@ -23,7 +24,9 @@ namespace RemoteAgentInstaller
         {
             if (e.Value is Icon icon)
             {
-                e.Value = icon.ToBitmap();
+                if (!statusBitmaps.TryGetValue(icon, out Bitmap bitmap))
+                    statusBitmaps[icon] = bitmap = icon.ToBitmap();
+                e.Value = bitmap;
                 e.FormattingApplied = true;
             }
         }
