@@ -262,7 +262,7 @@ namespace RemoteAgentInstaller
                     {
                         sftp.UploadFile(fileStream, fullPath, (ulong x) => { Console.WriteLine($"result : {x}"); });
 
-                        sftp.ChangePermissions(fullPath, 777);
+                        sftp.ChangePermissions(fullPath, 700);
                         fileStream.Close();
 
                         sftp.Disconnect();
@@ -285,11 +285,11 @@ namespace RemoteAgentInstaller
                     using (var instClient = new SshClient(agentData.MachineName, agentData.User, agentData.Password))
                     {
                         instClient.Connect();
-                        instClient.RunCommand(commandText);
+                        var install = instClient.RunCommand(commandText);
                         var command1 = @"echo -e " + ShellQuote(agentData.Password + "\n") + " | sudo -S rm -rf " + ShellQuote(fullPath);
                         instClient.RunCommand(command1);
                         instClient.Disconnect();
-                        isInstalled = true;
+                        isInstalled = install.ExitStatus == 0;
                     }
                 }
                 else

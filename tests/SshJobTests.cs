@@ -33,13 +33,24 @@ namespace RemoteAgentInstaller.Tests
         [Theory]
         [InlineData("linux", "/home/")]
         [InlineData("mac", "/Users/")]
-        public void InstallRunsTheInstallerAsRootAndDeletesIt(string platform, string folder)
+        public void InstallRunsTheInstallerOnlyTheUserMayChangeAsRootAndDeletesIt(string platform, string folder)
         {
             using var window = Install(platform, Password);
 
             Assert.Same(AppIcon.Success, window.Status(0));
-            Assert.Equal(new[] { folder + User + "/./install-agent.sh", "root", "https://sdp.example.test", "ACT-1" }, File.ReadAllLines(Recorded));
+            Assert.Equal(new[] { folder + User + "/./install-agent.sh", "700", "root", "https://sdp.example.test", "ACT-1" }, File.ReadAllLines(Recorded));
             Assert.False(File.Exists(folder + User + "/install-agent.sh"));
+        }
+
+        [Fact]
+        public void InstallerThatFailsFailsTheMachine()
+        {
+            using var window = new MainWindow("linux", "aiops_agent");
+            window.Type("txtInstaller", MainWindow.DataFile("failing-installer.sh"));
+            window.AddMachine(Host, User, Password);
+            window.Click("btnInstall");
+
+            Assert.Same(AppIcon.Failed, window.Status(0));
         }
 
         [Fact]
