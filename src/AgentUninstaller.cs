@@ -63,7 +63,7 @@ namespace RemoteAgentInstaller
                 {
                     string command = "msiexec.exe /X " + productCode.ToString("B").ToUpperInvariant() + " /qn";
                     string arguments = $@"\\{credObj.MachineName} /user:""{credObj.User}"" /pwd:""{credObj.Password}"" ""{command}""";
-                    IsInstalled = RemoteInstaller.StartProcessRemComForUninstall("RemCom.exe", arguments, -1) == 0;
+                    IsInstalled = RemoteInstaller.StartProcessRemComForUninstall("RemCom.exe", arguments, -1) == 0 && (i == 0 || IsInstalled);
                 }
             }
 

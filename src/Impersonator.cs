@@ -75,7 +75,7 @@ namespace RemoteAgentInstaller
 
                         if (DuplicateToken(tokenHandle, 2, ref dupeTokenHandle) != 0)
                         {
-                            var newId = new WindowsIdentity(dupeTokenHandle);
+                            using var newId = new WindowsIdentity(dupeTokenHandle);
                             Shared.Log.Debug("Token Aquired.");
                             res = WindowsIdentity.RunImpersonated(
                                 newId.AccessToken,

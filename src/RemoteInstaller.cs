@@ -144,7 +144,7 @@ namespace RemoteAgentInstaller
             {
                 string output = string.Empty;
                 Shared.Log.Debug("Starting Process in  with argument => (hidden)");
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = fileName;
                 Shared.Log.Debug("updated file Name => " + p.StartInfo.FileName);
                 p.StartInfo.Arguments = argument;
@@ -155,6 +155,7 @@ namespace RemoteAgentInstaller
                 p.StartInfo.WorkingDirectory = Shared.CurrentWorkingDirectory;
 
                 p.Start();
+                p.BeginErrorReadLine();
                 Shared.Log.Debug($"Process Started in with local Id: {p.Id}");
 
                 while (!p.StandardOutput.EndOfStream)
@@ -179,7 +180,7 @@ namespace RemoteAgentInstaller
             {
                 int returnCode = 11;
                 Shared.Log.Debug("Starting Process in with argument => (hidden)");
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = fileName;
                 p.StartInfo.Arguments = argument;
                 p.StartInfo.UseShellExecute = false;
@@ -189,6 +190,7 @@ namespace RemoteAgentInstaller
                 p.StartInfo.WorkingDirectory = Shared.CurrentWorkingDirectory;
 
                 p.Start();
+                p.BeginErrorReadLine();
                 Shared.Log.Debug($"Process Started in with local Id: {p.Id}");
                 if (timeout == -1)
                 {
@@ -198,7 +200,7 @@ namespace RemoteAgentInstaller
                         // print line
                         if (line != null && line.StartsWith("Response :"))
                         {
-                            int.TryParse(line.Replace("Response :", "").Trim(), out returnCode);
+                            returnCode = int.TryParse(line.Replace("Response :", "").Trim(), out int code) ? code : returnCode;
                         }
                         else if (line != null)
                             Shared.Log.Debug($"[remote Output - {p.Id}] - {line}");

@@ -90,17 +90,20 @@ namespace RemoteAgentInstaller
             try
             {
                 Shared.Log.Debug($"Starting Process in [{remote.MachineName}] with argument => " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(MaskPassword(argument, remote.Password))));
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = fileName;
                 p.StartInfo.Arguments = argument;
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.RedirectStandardError = true;
+                p.StartInfo.RedirectStandardOutput = true;
                 p.StartInfo.RedirectStandardInput = true;
                 p.StartInfo.WorkingDirectory = Shared.CurrentWorkingDirectory;
                 p.StartInfo.CreateNoWindow = true;
                 p.OutputDataReceived += Process_OutputDataReceived;
                 p.ErrorDataReceived += Process_ErrorDataReceived;
                 p.Start();
+                p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
                 Shared.Log.Debug($"Process Started in [{remote.MachineName}] with local Id: {p.Id}");
 
                 p.WaitForExit();
@@ -122,7 +125,7 @@ namespace RemoteAgentInstaller
             {
                 int returnCode = 11;
                 Shared.Log.Debug($"Starting Process in [{remote.MachineName}] with argument => " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(MaskPassword(argument, remote.Password))));
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = fileName;
                 p.StartInfo.Arguments = argument;
                 p.StartInfo.UseShellExecute = false;
@@ -132,6 +135,7 @@ namespace RemoteAgentInstaller
                 p.StartInfo.WorkingDirectory = Shared.CurrentWorkingDirectory;
 
                 p.Start();
+                p.BeginErrorReadLine();
                 Shared.Log.Debug($"Process Started in [{remote.MachineName}] with local Id: {p.Id}");
 
                 while (!p.StandardOutput.EndOfStream)
@@ -140,7 +144,7 @@ namespace RemoteAgentInstaller
                     // print line
                     if (line != null && line.StartsWith("Response :"))
                     {
-                        int.TryParse(line.Replace("Response :", "").Trim(), out returnCode);
+                        returnCode = int.TryParse(line.Replace("Response :", "").Trim(), out int code) ? code : returnCode;
                     }
                     else if (line != null)
                         Shared.Log.Debug($"[remote Output - {p.Id}] - {line}");
@@ -185,13 +189,15 @@ namespace RemoteAgentInstaller
         {
             try
             {
-                Process p = new Process()
+                using Process p = new Process()
                 {
                     StartInfo =
                 {
                     FileName = fileName,
                     Arguments = argument,
+                    UseShellExecute = false,
                     RedirectStandardError = true,
+                    RedirectStandardOutput = true,
                     RedirectStandardInput = true,
                     WorkingDirectory = Shared.CurrentWorkingDirectory,
                     CreateNoWindow = true
@@ -200,6 +206,8 @@ namespace RemoteAgentInstaller
 
                 p.OutputDataReceived += Process_OutputDataReceived;
                 p.Start();
+                p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
                 p.WaitForExit();
                 return p.ExitCode;
             }

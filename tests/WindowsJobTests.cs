@@ -89,6 +89,33 @@ namespace RemoteAgentInstaller.Tests
             Assert.Same(AppIcon.Failed, window.Status(1));
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task ToolThatWritesMuchErrorOutputDoesNotHangInstallOrUninstall(bool networkShare)
+        {
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = MainWindow.DataFile("noisy-tools");
+            try
+            {
+                var jobs = Task.Run(() =>
+                {
+                    using var window = Window("discovery", DiscoveryMsi, Reachable1);
+                    window.Get<CheckBox>("chkNetworkShare").Checked = networkShare;
+                    window.Click("btnInstall");
+                    Icon installed = window.Status(0);
+                    window.Click("btnUninstall");
+                    return new[] { installed, window.Status(0) };
+                });
+                Assert.Same(jobs, await Task.WhenAny(jobs, Task.Delay(TimeSpan.FromSeconds(60))));
+                Assert.Equal(new[] { AppIcon.Success, AppIcon.Success }, await jobs);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = folder;
+            }
+        }
+
         [Fact]
         public void UnreachableMachineFailsAndTheNextIsStillDone()
         {
