@@ -47,7 +47,7 @@ namespace RemoteAgentInstaller
             {
                 string type = agentTypeList[i];
                 Log.Debug("Checking for agent type : " + type);
-                var res = GetProductIdenifiedNumberUsingRemCom(credObj.MachineName, credObj.User, credObj.Password, agentTypeProductNameMapping.ContainsKey(type) ? agentTypeProductNameMapping[type] : "Zenrerix ServiceOps WinAgent");
+                var res = GetProductIdentifyingNumberUsingRemCom(credObj.MachineName, credObj.User, credObj.Password, agentTypeProductNameMapping.ContainsKey(type) ? agentTypeProductNameMapping[type] : "Zenrerix ServiceOps WinAgent");
                 string id_number = res.Item1;
                 if (string.IsNullOrEmpty(id_number) || string.IsNullOrWhiteSpace(id_number))
                 {
@@ -69,7 +69,7 @@ namespace RemoteAgentInstaller
 
             return IsInstalled;
         }
-        internal static (string, string) GetProductIdenifiedNumberUsingRemCom(string host, string user, string password, string productName)
+        internal static (string, string) GetProductIdentifyingNumberUsingRemCom(string host, string user, string password, string productName)
         {
             string id_number = "";
             string version = "";
@@ -77,13 +77,13 @@ namespace RemoteAgentInstaller
             {
                 string arguments = $@"\\{host} /user:""{user}"" /pwd:""{password}"" wmic product where \""Name like '{productName}'\"" list /format:list";
                 string result = RemoteInstaller.StartProcessRemComAndReadOutput("RemCom.exe", arguments);
-                GetIdentifyingNumberAndVestionFromCommandResult(result, ref id_number, ref version);
+                GetIdentifyingNumberAndVersionFromCommandResult(result, ref id_number, ref version);
                 Log.Debug("Identifying Number : " + id_number + " \t Version : " + version);
             }
             catch (Exception) { }
             return (id_number, version);
         }
-        private static void GetIdentifyingNumberAndVestionFromCommandResult(string commandResult, ref string identifyingNumber, ref string version)
+        private static void GetIdentifyingNumberAndVersionFromCommandResult(string commandResult, ref string identifyingNumber, ref string version)
         {
             try
             {

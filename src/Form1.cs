@@ -48,7 +48,7 @@ namespace RemoteAgentInstaller
             ForEachMachine(machine =>
             {
                 if (Shared.Platform == "linux" || Shared.Platform == "mac")
-                    installer.InstallAgentUsngSSH(machine);
+                    installer.InstallAgentUsingSSH(machine);
                 else if (Shared.AIOps)
                     installer.InstallAgentOnRemoteMachine(machine);
                 else

@@ -36,7 +36,7 @@ namespace RemoteAgentInstaller
             repository.Configured = true;
         }
 
-        internal static ILog SetupAngGetLog()
+        internal static ILog SetupAndGetLog()
         {
             var patternLayout = new PatternLayout();
             patternLayout.ConversionPattern = "%date %-level - %message %newline";

@@ -225,7 +225,7 @@ namespace RemoteAgentInstaller
             }
         }
 
-        internal void InstallAgentUsngSSH(CsvData remote)
+        internal void InstallAgentUsingSSH(CsvData remote)
         {
             bool installedWithSecured = Shared.URL.ToLower().StartsWith("https");
 
@@ -251,7 +251,7 @@ namespace RemoteAgentInstaller
 
             using (var sftp = new SftpClient(agentData.MachineName, agentData.User, agentData.Password))
             {
-                string destinationPath = PathGetInstallationPath(agentData);
+                string destinationPath = GetInstallationPath(agentData);
                 string fullPath = destinationPath + "/" + Path.GetFileName(Shared.MsiFilePath);
 
 
@@ -302,7 +302,7 @@ namespace RemoteAgentInstaller
             return isInstalled;
         }
 
-        private string PathGetInstallationPath(CsvData agentData)
+        private string GetInstallationPath(CsvData agentData)
         {
             string destinationPath = "/home/" + agentData.User;
             try

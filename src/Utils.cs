@@ -42,7 +42,7 @@ namespace RemoteAgentInstaller
                 {
                     return _logger;
                 }
-                return _logger = Logger.SetupAngGetLog();
+                return _logger = Logger.SetupAndGetLog();
             }
         }
 
