@@ -110,7 +110,6 @@ namespace RemoteAgentInstaller
             {
                 Uri myUri = new Uri(Shared.URL);
 
-                string host = myUri.Host;
                 msiArgs = msiArgs + " URL=" + myUri.Host;
 
                 msiArgs = msiArgs + " PROTOCOLS=" + myUri.Scheme;
@@ -227,8 +226,6 @@ namespace RemoteAgentInstaller
 
         internal void InstallAgentUsingSSH(CsvData remote)
         {
-            bool installedWithSecured = Shared.URL.ToLower().StartsWith("https");
-
             if (InstallAgent(remote))
             {
                 remote.InstallStatus = 2;
