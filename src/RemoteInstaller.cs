@@ -268,7 +268,7 @@ namespace RemoteAgentInstaller
 
                     }
 
-                    string url2 = Shared.URL.Replace("/api", "");
+                    string serverUrl = Shared.URL.Replace("/api", "");
 
 
                     string activationCode = Shared.ACTIVATIONCODE;
@@ -276,7 +276,7 @@ namespace RemoteAgentInstaller
                     {
                         activationCode = Shared.secureAuth;
                     }
-                    string urlArg = string.IsNullOrEmpty(url2) ? string.Empty : ShellQuote(url2);
+                    string urlArg = string.IsNullOrEmpty(serverUrl) ? string.Empty : ShellQuote(serverUrl);
                     string activationArg = string.IsNullOrEmpty(activationCode) ? string.Empty : ShellQuote(activationCode);
                     var commandText =
                         $"echo -e {ShellQuote(agentData.Password + "\n")} | sudo -S {ShellQuote(destinationPath + "/./" + Path.GetFileName(Shared.MsiFilePath))} {urlArg} {activationArg}";
@@ -285,8 +285,8 @@ namespace RemoteAgentInstaller
                     {
                         instClient.Connect();
                         var install = instClient.RunCommand(commandText);
-                        var command1 = @"echo -e " + ShellQuote(agentData.Password + "\n") + " | sudo -S rm -rf " + ShellQuote(fullPath);
-                        instClient.RunCommand(command1);
+                        var deleteCommand = @"echo -e " + ShellQuote(agentData.Password + "\n") + " | sudo -S rm -rf " + ShellQuote(fullPath);
+                        instClient.RunCommand(deleteCommand);
                         instClient.Disconnect();
                         isInstalled = install.ExitStatus == 0;
                     }
