@@ -30,7 +30,7 @@ namespace RemoteAgentInstaller
         internal static bool UnInstallAgent(CsvData credObj, string agentType)
         {
             List<string> agentTypeList = new List<string>();
-            bool IsInstalled = false;
+            bool isUnInstalled = false;
             string productType = agentType;
             if (agentType == "discovery_with_rdp")
             {
@@ -52,22 +52,22 @@ namespace RemoteAgentInstaller
                 if (string.IsNullOrEmpty(id_number) || string.IsNullOrWhiteSpace(id_number))
                 {
                     Log.Debug("Identifying number is empty. hence for host " + credObj.MachineName + " Agent Uninstallation can not be processed.");
-                    IsInstalled = false;
+                    isUnInstalled = false;
                 }
                 else if (!Guid.TryParse(id_number.Trim(), out Guid productCode))
                 {
                     Log.Debug("Identifying number is not a valid product code. hence for host " + credObj.MachineName + " Agent Uninstallation can not be processed.");
-                    IsInstalled = false;
+                    isUnInstalled = false;
                 }
                 else
                 {
                     string command = "msiexec.exe /X " + productCode.ToString("B").ToUpperInvariant() + " /qn";
                     string arguments = $@"\\{credObj.MachineName} /user:""{credObj.User}"" /pwd:""{credObj.Password}"" ""{command}""";
-                    IsInstalled = RemoteInstaller.StartProcessRemComForUninstall("RemCom.exe", arguments, -1) == 0 && (i == 0 || IsInstalled);
+                    isUnInstalled = RemoteInstaller.StartProcessRemComForUninstall("RemCom.exe", arguments, -1) == 0 && (i == 0 || isUnInstalled);
                 }
             }
 
-            return IsInstalled;
+            return isUnInstalled;
         }
         internal static (string, string) GetProductIdentifyingNumberUsingRemCom(string host, string user, string password, string productName)
         {
